@@ -5,10 +5,8 @@ using System.Windows.Forms;
 using System.Media;
 using System.IO;
 using System.Xml.Xsl;
-using Par;
 using Zeit03.Properties;
 using System.Globalization;
-using vk;
 
 namespace Zeit03
 {
@@ -36,7 +34,6 @@ namespace Zeit03
         private string version;
         private string release;
         private StreamWriter swLog;
-        private Form4 form4;
         private System.ComponentModel.IContainer components;
 
         public Form0()
@@ -66,6 +63,7 @@ namespace Zeit03
             // Init must run before ShowForm so the sound settings, run count and language are in
             // place when the timer window opens.
             Init();
+            Properties.Settings.Default.Language = this.language;
             ShowForm(this.type);
         }
         // functions
