@@ -174,7 +174,7 @@ namespace Zeit03
 			string m = "";
 
             string dir01 = System.Environment.CurrentDirectory;
-            string xmlfile = dir01 + "\\stopwatch312.ini";
+            string xmlfile = Path.Combine(dir01, "stopwatch312.ini");
             string dirz = "c:\\stopwatch312\\stopwatch312.txt";
             string dirw = "c:\\stopwatch312\\sounds";
             string fileName = "";
@@ -284,7 +284,7 @@ namespace Zeit03
             string dirs = "c:\\stopwatch312";
             string dirz = "c:\\stopwatch312\\sounds";
             string dirc = System.Environment.CurrentDirectory;
-            string fili = dirc + "\\stopwatch312.ini";
+            string fili = Path.Combine(dirc, "stopwatch312.ini");
             int n = 0;
             m = m + "dirc         " + dirc + "    " +
                 "\ndirs         " + dirs + "    " + Directory.Exists(dirs).ToString()
@@ -332,9 +332,7 @@ namespace Zeit03
                     if (n < 30)
                     {
                         string fileNamec = fileName;
-                        int idx5 = fileName.LastIndexOf("\\");
-                        idx5 = idx5 + 1;
-                        string fileName5 = fileName.Substring(idx5);
+                        string fileName5 = Path.GetFileName(fileName);
                         string fileName6 = dirz + "\\" + fileName5;
                         File.Copy(fileNamec, fileName6, true);
                         m = m + "\n" + (n + 1).ToString().PadLeft(2, '0') + "  " + fileName5;

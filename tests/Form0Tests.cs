@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -151,6 +152,19 @@ namespace Zeit03.Tests
             Form1 form1 = Start();
             Assert.Equal("Stopwatch", form1.Text);
             Assert.Equal("Exit", Get<Button>(form1, "buttonExit").Text);
+        }
+
+        [Fact]
+        public void StartFolderSoundsAreReadAndCopied()
+        {
+            File.WriteAllLines("stopwatch312.ini", new string[] { "// sounds", "00 zero.wav", "03 x", "01 beep.wav  // short", "02 ALARM.WAV" });
+            File.WriteAllText("beep.wav", "");
+            File.WriteAllText("ALARM.WAV", "");
+            Form1 form1 = Start();
+            Assert.Equal(new object[] { "beep.wav", "ALARM.WAV" }, Get<ComboBox>(form1, "comboBoxSound").Items.Cast<object>());
+            Assert.True(File.Exists("c:\\stopwatch312\\sounds\\beep.wav"));
+            Assert.True(File.Exists("c:\\stopwatch312\\sounds\\ALARM.WAV"));
+            Assert.True(File.Exists("c:\\stopwatch312\\stopwatch312.ini"));
         }
 
         [Fact]
