@@ -249,11 +249,14 @@ namespace Zeit03
                                     fileName = fileName.Substring(0, slashIndex);
                                     fileName = fileName.Replace(" ", "");
                                 }
-                                // s1 has room for 20 names. Only the first 10 go into the
-                                // settings, and unfilled slots stay null.
-                                s1[nn] = fileName;
-                                m = m + "\n" + nn.ToString().PadLeft(2, '0') + " " + s1[nn]
-                                    + "    " + File.Exists(fileName).ToString();
+                                // s1 has room for 20 names and names beyond are skipped. Only
+                                // the first 10 go into the settings, and unfilled slots stay null.
+                                if (nn < 20)
+                                {
+                                    s1[nn] = fileName;
+                                    m = m + "\n" + nn.ToString().PadLeft(2, '0') + " " + s1[nn]
+                                        + "    " + File.Exists(fileName).ToString();
+                                }
                                 nn++;
                             }
                         }
@@ -432,6 +435,7 @@ namespace Zeit03
                             {
                                 this.language = 1;
                             }
+                            array[3] = s;
                         }
                         n++;
                     }
@@ -448,12 +452,12 @@ namespace Zeit03
                 this.run = run + 1;
 
                 // update file
-                aFile = new FileStream(path, FileMode.Open,
+                aFile = new FileStream(path, FileMode.Truncate,
                     FileAccess.Write);
                 StreamWriter sw = new StreamWriter(aFile);
-                // The name, version and language lines are written from the default array, so the
-                // file ends up holding the current versionNumber and "DE". Only the run count
-                // comes from the file.
+                // The name and version lines are written from the default array, so the file ends
+                // up holding the current versionNumber. The run count and language come from the
+                // file.
                 sw.WriteLine(array[0]);
                 sw.WriteLine(array[1]);
                 s = "run       " + run.ToString().PadLeft(6, '0');

@@ -168,6 +168,14 @@ namespace Zeit03.Tests
         }
 
         [Fact]
+        public void IniWithMoreThanTwentySoundsStillStarts()
+        {
+            File.WriteAllLines("stopwatch312.ini", Enumerable.Range(1, 21).Select(i => i.ToString("00") + " s" + i + ".wav").ToArray());
+            Form1 form1 = Start();
+            Assert.Equal(10, Get<ComboBox>(form1, "comboBoxSound").Items.Count);
+        }
+
+        [Fact]
         public void RunLineThatDoesNotParseStartsTheCountAgain()
         {
             File.WriteAllLines(CountFile, new string[] { "stopwatch312.txt", "version  1.4.0.0", "run       x" });
