@@ -174,13 +174,13 @@ namespace Zeit03
 			string m = "";
 
             string dir01 = System.Environment.CurrentDirectory;
-            string xmlfile = Path.Combine(dir01, "stopwatch312.ini");
-            string dirz = "c:\\stopwatch312\\stopwatch312.txt";
-            string dirw = "c:\\stopwatch312\\sounds";
+            string fili = Path.Combine(dir01, "stopwatch312.ini");
+            string filx = "c:\\stopwatch312\\stopwatch312.txt";
+            string dirz = "c:\\stopwatch312\\sounds";
             string fileName = "";
             nn = 0;
 
-            if (File.Exists(dirz))
+            if (File.Exists(filx))
             {
                 ok01 = false;
             }
@@ -191,7 +191,7 @@ namespace Zeit03
 
             // ok01 is decided by this folder check alone, because it replaces the result of the
             // file check above.
-            if (Directory.Exists(dirw))
+            if (Directory.Exists(dirz))
             {
                 ok01 = false;
             }
@@ -200,17 +200,17 @@ namespace Zeit03
                 ok01 = true;
             }
             m = m + "dirs            " + dir01;
-            m = m + "\nfili               " + xmlfile + "    " + File.Exists(xmlfile).ToString();
-            m = m + "\nfilx              " + dirz + "    " + File.Exists(dirz).ToString();
-            m = m + "\ndirz            " + dirw + "    " + Directory.Exists(dirw).ToString();
+            m = m + "\nfili               " + fili + "    " + File.Exists(fili).ToString();
+            m = m + "\nfilx              " + filx + "    " + File.Exists(filx).ToString();
+            m = m + "\ndirz            " + dirz + "    " + Directory.Exists(dirz).ToString();
             m = m + "\nfirst             " + ok01.ToString();
             m = m + "\n";
             if (ok01)
             {
                 s1 = new string[20];
-                if (File.Exists(xmlfile))
+                if (File.Exists(fili))
                 {
-                    FileStream aFile = new FileStream(xmlfile, FileMode.Open,
+                    FileStream aFile = new FileStream(fili, FileMode.Open,
                         FileAccess.Read);
                     StreamReader sr = new StreamReader(aFile);
 
