@@ -57,8 +57,7 @@ namespace Zeit03
             this.language = Properties.Settings.Default.Language;
             version = Zeit03.Properties.Settings.Default.Version;
             release = Zeit03.Properties.Settings.Default.Release;
-            Size s = new Size(50, 50);
-            this.Size = s;
+            this.Size = new Size(50, 50);
             this.lastType = this.type;
             // Init must run before ShowForm so the sound settings, run count and language are in
             // place when the timer window opens.
@@ -334,11 +333,10 @@ namespace Zeit03
                     // beyond are not copied.
                     if (n < 30)
                     {
-                        string fileNamec = fileName;
-                        string fileName5 = Path.GetFileName(fileName);
-                        string fileName6 = dirz + "\\" + fileName5;
-                        File.Copy(fileNamec, fileName6, true);
-                        m = m + "\n" + (n + 1).ToString().PadLeft(2, '0') + "  " + fileName5;
+                        string shortName = Path.GetFileName(fileName);
+                        string copyName = dirz + "\\" + shortName;
+                        File.Copy(fileName, copyName, true);
+                        m = m + "\n" + (n + 1).ToString().PadLeft(2, '0') + "  " + shortName;
                     }
                     n++;
                 }
