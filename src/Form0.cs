@@ -250,7 +250,7 @@ namespace Zeit03
                                 }
                                 // s1 has room for 20 names and names beyond are skipped. Only
                                 // the first 10 go into the settings, and unfilled slots stay null.
-                                if (nn < 20)
+                                if (nn < s1.Length)
                                 {
                                     s1[nn] = fileName;
                                     m = m + "\n" + nn.ToString().PadLeft(2, '0') + " " + s1[nn]
